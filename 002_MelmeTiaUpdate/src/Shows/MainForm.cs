@@ -243,7 +243,7 @@ namespace MelmeTia.Update.Shows
         private void StartTool()
         {
             Process[] myProcesses = System.Diagnostics.Process.GetProcessesByName(_appProcessName);
-            string appProcessFileName = _startParth + "\\" + _appProcessName + ".exe";
+            string appProcessFileName = Path.Combine(_startParth, _appProcessName + ".exe");
             Log.WriteLog("工具启动..." + appProcessFileName);
 
             #region 关闭主程序进程
