@@ -1,5 +1,4 @@
 // Stand-in for the maker's FrameWorkLib configuration: registers services into ObjectContainer.
-using System;
 using JalviNo.eShop.FrameWorkLib.Components;
 
 namespace JalviNo.eShop.FrameWorkLib.Configurations
