@@ -166,12 +166,8 @@ namespace MelmeTia.Tests
             Assert.Equal(updater, File.ReadAllBytes(AppFile("MelmeTia.Update.exe")));
         }
 
-        [Fact]
-        public void FailedDownloadIsLoggedAndStartsNothing()
+        private void RunToFailure()
         {
-            File.Copy(StandIn, AppFile("MelmeTia.exe"));
-            var before = Snapshot();
-
             using (var updater = StartUpdater(_url + "update.zip"))
             {
                 bool logged = Eventually(() => ReadLog().Contains("前台报错"));
@@ -180,9 +176,34 @@ namespace MelmeTia.Tests
                 updater.WaitForExit();
                 Assert.True(logged, "the error was not logged");
             }
+        }
+
+        [Fact]
+        public void FailedDownloadIsLoggedAndStartsNothing()
+        {
+            File.Copy(StandIn, AppFile("MelmeTia.exe"));
+            var before = Snapshot();
+
+            RunToFailure();
 
             Assert.Contains("404", ReadLog());
             Assert.Equal(before, Snapshot());
+        }
+
+        [Fact]
+        public void FileInUseFailsTheUpdateAndStartsNothing()
+        {
+            File.Copy(StandIn, AppFile("MelmeTia.exe"));
+            File.Copy("/bin/sleep", AppFile("busy"));
+            _package = Zip(("busy", Encoding.ASCII.GetBytes("new")));
+
+            using (var busy = Process.Start(new ProcessStartInfo(AppFile("busy"), "60") { UseShellExecute = false }))
+            {
+                RunToFailure(); // a running program's file can't be written
+                busy.Kill();
+            }
+
+            Assert.False(File.Exists(AppFile("started.txt")));
         }
     }
 }

@@ -111,7 +111,7 @@ namespace MelmeTia.Update.Container
                             catch (Exception e)
                             {
                                 Log.WriteLog(new Exception(fileName, e).ToString());
-                             
+                                throw;
                             }
                         }
                     }
