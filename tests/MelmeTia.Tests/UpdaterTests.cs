@@ -144,7 +144,7 @@ namespace MelmeTia.Tests
             Assert.Equal(updater, File.ReadAllBytes(AppFile("MelmeTia.Update.exe")));
             Assert.False(File.Exists(Path.Combine(_root, "outside.txt")));
             Assert.Equal("old", File.ReadAllText(Path.Combine(_app, "upgradebak", "Lib.dll")));
-            Assert.True(File.Exists(AppFile("MelmeTia3.zip")));
+            Assert.True(File.Exists(Path.Combine(_app, "bak", "MelmeTia3.zip")));
             string log = ReadLog();
             Assert.Contains("Lib.dll=>", log);
             Assert.Contains("MelmeTia.exe=>", log);

@@ -127,7 +127,7 @@ namespace MelmeTia.Update.Shows
 
                 #region 保留更新包文件
                 string bakPath = Path.Combine(pth, "bak");
-                string fileName = "MelmeTia3.zip";
+                string fileName = Path.Combine(bakPath, "MelmeTia3.zip");
 
                 if (!Directory.Exists(bakPath))
                 {
