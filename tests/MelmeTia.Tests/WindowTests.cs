@@ -34,6 +34,11 @@ namespace MelmeTia.Tests
             Assert.Equal(0, clicks);
             logo.Press(MouseButtons.Left, 470, 15);
             Assert.Equal(1, clicks);
+
+            var docked = new Logo { Close = logo.Close, Size = new Size(500, 40) }; // no CloseLocation given
+            docked.CloseClick += (sender, e) => clicks++;
+            docked.Press(MouseButtons.Left, 470, 15);
+            Assert.Equal(2, clicks);
         }
     }
 }

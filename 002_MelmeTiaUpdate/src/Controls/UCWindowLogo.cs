@@ -53,7 +53,7 @@ namespace MelmeTia.Update.Controls
             titleLocation = new Point(32, 10);
             // This runs after InitializeComponent has already set the size, so X stays 10 until
             // the next size change moves the icon to the right edge.
-            closeLocation = new Rectangle(10, 100, 22, 22);
+            closeLocation = new Rectangle(10, 10, 22, 22);
         }
 
         #region 属性
