@@ -88,6 +88,7 @@ namespace MelmeTia.Update.Controls
                 path.CloseAllFigures();
 
                 g.FillPath(aBrush, path);
+                path.Dispose();
             }
 
             var path1 = new System.Drawing.Drawing2D.GraphicsPath();
@@ -101,6 +102,7 @@ namespace MelmeTia.Update.Controls
             {
                 g.DrawPath(aPen, path1);
             }
+            path1.Dispose();
 
 
             var propRec = new Rectangle(Width - leftivalue, 0, leftivalue, Height);

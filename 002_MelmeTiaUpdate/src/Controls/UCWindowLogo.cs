@@ -188,17 +188,21 @@ namespace MelmeTia.Update.Controls
             //绘制图标
             if (Logo != null)
             {
-                Bitmap bmp = new Bitmap(Logo);
-                Rectangle rect = logoLocation;
-                g.DrawImage(bmp, rect);
+                using (Bitmap bmp = new Bitmap(Logo))
+                {
+                    Rectangle rect = logoLocation;
+                    g.DrawImage(bmp, rect);
+                }
             }
 
             //绘制关闭图标          
             if (Close != null)
             {
-                Bitmap bmp = new Bitmap(Close);
-                Rectangle rect = closeLocation;
-                g.DrawImage(bmp, rect);
+                using (Bitmap bmp = new Bitmap(Close))
+                {
+                    Rectangle rect = closeLocation;
+                    g.DrawImage(bmp, rect);
+                }
             }
 
             //绘制文字

@@ -326,6 +326,8 @@ namespace MelmeTia.Update.Shows
                 graphics.DrawPath(pen, border);
             }
             this.Region = new Region(path);
+            path.Dispose();
+            border.Dispose();
             #endregion
         }
         #endregion
