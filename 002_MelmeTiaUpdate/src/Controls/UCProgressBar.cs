@@ -52,7 +52,7 @@ namespace MelmeTia.Update.Controls
         {
             base.OnPaint(e);
             Graphics g = e.Graphics;
-            Rectangle rec = e.ClipRectangle;
+            Rectangle rec = ClientRectangle;
             g.Clear(BackColor);
 
 
