@@ -106,9 +106,11 @@ namespace MelmeTia.Update.Shows
                 using (var webClient = new WebClient())
                 {
                     var bytes = webClient.DownloadData(_resourceUri);
-                    var stream = new FileStream(Application.StartupPath + "\\" + _resourceFilename, FileMode.Create);
-                    stream.Write(bytes, 0, bytes.Length);
-                    stream.Close();
+                    using (var stream = new FileStream(Application.StartupPath + "\\" + _resourceFilename, FileMode.Create))
+                    {
+                        stream.Write(bytes, 0, bytes.Length);
+                        stream.Close();
+                    }
                 }
                 #endregion
 
