@@ -13,7 +13,7 @@ namespace MelmeTia.Update.Controls
             if (e.Button == MouseButtons.Left)
             {
                 CPoint.X = -Location.X - e.X;
-                CPoint.Y = -e.Y;
+                CPoint.Y = -Location.Y - e.Y;
                 isRefresh = false;
             }
             base.OnMouseDown(e);
