@@ -23,7 +23,7 @@ namespace MelmeTia.Update.Shows
         private string _cmdArgs;
         private Thread _thread;
 
-        private string _startParth = Application.StartupPath;
+        private string _startPath = Application.StartupPath;
         #endregion
 
         #region 初始化
@@ -45,13 +45,13 @@ namespace MelmeTia.Update.Shows
         /// <param name="e"></param>
         private void MainForm_Load(object sender, EventArgs e)
         {           
-            Process[] m = System.Diagnostics.Process.GetProcessesByName(_appProcessName);
-            while (m.Length>0)
+            Process[] processes = System.Diagnostics.Process.GetProcessesByName(_appProcessName);
+            while (processes.Length>0)
             {
-                m[0].Kill();
-                m[0].WaitForExit();
-                m[0].Close();
-                m = System.Diagnostics.Process.GetProcessesByName(_appProcessName);
+                processes[0].Kill();
+                processes[0].WaitForExit();
+                processes[0].Close();
+                processes = System.Diagnostics.Process.GetProcessesByName(_appProcessName);
             }
 
             _thread = new Thread(UpdateTool);
@@ -63,10 +63,8 @@ namespace MelmeTia.Update.Shows
         /// </summary>
         private void UpdateTool()
         {
-            MyThreadMessageProg showMessageProg = ShowMessageProg;            
-
             string message;
-            bool flag = UpdateToolFile(showMessageProg, out message);
+            bool flag = UpdateToolFile(ShowMessageProg, out message);
             if (flag == false)
             {
                 MessageBox.Show(string.Format("升级失败，确定失败原因后再升级！{0}", message), "远航自动更新服务");
@@ -91,7 +89,7 @@ namespace MelmeTia.Update.Shows
 
             try
             {
-                string pth = _startParth + "\\";
+                string pth = _startPath + "\\";
                 if (string.IsNullOrEmpty(_resourceUri))
                 {
                     throw new Exception("获取升级资源地址失败！");
@@ -245,7 +243,7 @@ namespace MelmeTia.Update.Shows
         private void StartTool()
         {
             Process[] myProcesses = System.Diagnostics.Process.GetProcessesByName(_appProcessName);
-            string appProcessFileName = Path.Combine(_startParth, _appProcessName + ".exe");
+            string appProcessFileName = Path.Combine(_startPath, _appProcessName + ".exe");
             Log.WriteLog("工具启动..." + appProcessFileName);
 
             #region 关闭主程序进程
@@ -316,14 +314,14 @@ namespace MelmeTia.Update.Shows
             path.AddArc(fillRect.Right - radius, fillRect.Bottom - radius, radius, radius, 0, 90);
             path.AddArc(fillRect.X, fillRect.Bottom - radius, radius, radius, 90, 90);
 
-            const int mooth = 1;
+            const int penWidth = 1;
             GraphicsPath border = new GraphicsPath();
             border.AddArc(fillRect.X, fillRect.Y, radius, radius, 180, 90);
-            border.AddArc(fillRect.Right - radius - mooth, fillRect.Y, radius, radius, 270, 90);
-            border.AddArc(fillRect.Right - radius - mooth, fillRect.Bottom - radius - mooth, radius, radius, 0, 90);
-            border.AddArc(fillRect.X, fillRect.Bottom - radius - mooth, radius, radius, 90, 90);
+            border.AddArc(fillRect.Right - radius - penWidth, fillRect.Y, radius, radius, 270, 90);
+            border.AddArc(fillRect.Right - radius - penWidth, fillRect.Bottom - radius - penWidth, radius, radius, 0, 90);
+            border.AddArc(fillRect.X, fillRect.Bottom - radius - penWidth, radius, radius, 90, 90);
 
-            using (Pen pen = new Pen(Color.FromArgb(232, 233, 238), 1))
+            using (Pen pen = new Pen(Color.FromArgb(232, 233, 238), penWidth))
             {
                 graphics.DrawPath(pen, border);
             }
