@@ -56,8 +56,8 @@ namespace MelmeTia.Update.Controls
             g.Clear(BackColor);
 
 
-            int leftivalue = 60;
-            int width = Width - leftivalue;
+            int textWidth = 60;
+            int width = Width - textWidth;
 
             rec.Width = width;
 
@@ -91,31 +91,28 @@ namespace MelmeTia.Update.Controls
                 path.Dispose();
             }
 
-            var path1 = new System.Drawing.Drawing2D.GraphicsPath();
-            path1.AddArc(rec.X, rec.Y, roundSize, roundSize, 180, 90);
-            path1.AddArc(rec.Right - roundSize - penWidth, rec.Y, roundSize, roundSize, 270, 90);
-            path1.AddArc(rec.Right - roundSize - penWidth, rec.Bottom - roundSize - penWidth, roundSize,
+            var border = new System.Drawing.Drawing2D.GraphicsPath();
+            border.AddArc(rec.X, rec.Y, roundSize, roundSize, 180, 90);
+            border.AddArc(rec.Right - roundSize - penWidth, rec.Y, roundSize, roundSize, 270, 90);
+            border.AddArc(rec.Right - roundSize - penWidth, rec.Bottom - roundSize - penWidth, roundSize,
                          roundSize, 0, 90);
-            path1.AddArc(rec.X, rec.Bottom - roundSize - penWidth, roundSize, roundSize, 90, 90);
+            border.AddArc(rec.X, rec.Bottom - roundSize - penWidth, roundSize, roundSize, 90, 90);
 
             using (Pen aPen = new Pen(Color.FromArgb(232, 233, 238), penWidth))
             {
-                g.DrawPath(aPen, path1);
+                g.DrawPath(aPen, border);
             }
-            path1.Dispose();
+            border.Dispose();
 
 
-            var propRec = new Rectangle(Width - leftivalue, 0, leftivalue, Height);
-
-            string text = Text;
-            Font font = Font;
+            var textRec = new Rectangle(Width - textWidth, 0, textWidth, Height);
 
             using (var aBrush = new SolidBrush(Color.FromArgb(107, 107, 107)))
             using (StringFormat stringFormat = new StringFormat())
             {
                 stringFormat.Alignment = StringAlignment.Center;
                 stringFormat.LineAlignment = StringAlignment.Center;
-                g.DrawString(text, font, aBrush, propRec, stringFormat);
+                g.DrawString(Text, Font, aBrush, textRec, stringFormat);
             }
         }
     }
