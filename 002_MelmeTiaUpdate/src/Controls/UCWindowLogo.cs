@@ -161,11 +161,10 @@ namespace MelmeTia.Update.Controls
         {
             // The base handler runs first, for every button and position, before the close test.
             base.OnMouseDown(e);
-            Point p = e.Location;
             // A click does nothing unless it is the left button, lands inside the close rectangle,
             // has a subscriber and a close image is set. With no image, the hidden area is not
             // clickable.
-            if (e.Button == MouseButtons.Left && closeLocation.Contains(p) && closeClick != null && close != null)
+            if (e.Button == MouseButtons.Left && closeLocation.Contains(e.Location) && closeClick != null && close != null)
             {
                 closeClick(this, e);
             }
@@ -179,8 +178,6 @@ namespace MelmeTia.Update.Controls
         {
             base.OnPaint(e);
             Graphics g = e.Graphics;
-            Rectangle clipRectangle = e.ClipRectangle;
-            int y = 0, x = 0, h = 0, w = 0;
 
             //清除控件范围内的所有绘制
             g.Clear(this.BackColor);
@@ -190,8 +187,7 @@ namespace MelmeTia.Update.Controls
             {
                 using (Bitmap bmp = new Bitmap(Logo))
                 {
-                    Rectangle rect = logoLocation;
-                    g.DrawImage(bmp, rect);
+                    g.DrawImage(bmp, logoLocation);
                 }
             }
 
@@ -200,8 +196,7 @@ namespace MelmeTia.Update.Controls
             {
                 using (Bitmap bmp = new Bitmap(Close))
                 {
-                    Rectangle rect = closeLocation;
-                    g.DrawImage(bmp, rect);
+                    g.DrawImage(bmp, closeLocation);
                 }
             }
 
@@ -210,20 +205,14 @@ namespace MelmeTia.Update.Controls
             // Null, empty or whitespace-only text draws no title.
             if (!string.IsNullOrWhiteSpace(text))
             {
-                Font font = this.Font;
-                var size = g.MeasureString(text, font);
-                h = (int)size.Height;
+                var size = g.MeasureString(text, Font);
                 // The extra 10 pixels of width keep DrawString from wrapping or clipping the
                 // measured text inside the layout rectangle.
-                w = (int)size.Width + 10;
-                y = titleLocation.Y;
-                x = titleLocation.X;
-
-                Rectangle rect = new Rectangle(x, y, w, h);
+                Rectangle rect = new Rectangle(titleLocation.X, titleLocation.Y, (int)size.Width + 10, (int)size.Height);
                 // The title is always drawn in white, whatever ForeColor is set to.
                 using (Brush b = new SolidBrush(Color.White))
                 {
-                    g.DrawString(text, font, b, rect);
+                    g.DrawString(text, Font, b, rect);
                 }
             }
         }
@@ -238,8 +227,7 @@ namespace MelmeTia.Update.Controls
             // The close icon is pinned to the right edge and overrides any X set through
             // CloseLocation; only X changes, Y is kept. With a width of 464 and an icon width of
             // 22, X = 464 - 22 - 11 = 431, leaving a gap of half the icon width.
-            int x = this.Width - closeLocation.Width - closeLocation.Width / 2;
-            closeLocation.X = x;
+            closeLocation.X = this.Width - closeLocation.Width - closeLocation.Width / 2;
             Invalidate();
         }
 
