@@ -6,14 +6,14 @@ namespace MelmeTia.Update.Controls
 {
     public class UCPanelMove : Panel
     {
-        private Point CPoint = new Point();
+        private Point mouseOffset = new Point();
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
-                CPoint.X = -Location.X - e.X;
-                CPoint.Y = -Location.Y - e.Y;
+                mouseOffset.X = -Location.X - e.X;
+                mouseOffset.Y = -Location.Y - e.Y;
                 isRefresh = false;
             }
             base.OnMouseDown(e);
@@ -56,9 +56,9 @@ namespace MelmeTia.Update.Controls
                 }
                 if (form != null)
                 {
-                    Point temp = Control.MousePosition;
-                    temp.Offset(CPoint.X, CPoint.Y);
-                    form.DesktopLocation = temp;
+                    Point formLocation = Control.MousePosition;
+                    formLocation.Offset(mouseOffset.X, mouseOffset.Y);
+                    form.DesktopLocation = formLocation;
                     isRefresh = true;
                 }
             }
