@@ -19,16 +19,16 @@ namespace MelmeTia.Update.Container
             }
         }
 
-        public static void UnZip(string FileToUpZip, string ZipedFolder, string Password)
+        public static void UnZip(string zipFileName, string unZipFolder, string password)
         {
             //压缩文件绝对路径
-            string FileToUpZip1 = Path.Combine(AssemblyDirectory, FileToUpZip);
+            string zipFilePath = Path.Combine(AssemblyDirectory, zipFileName);
             //压缩文件不存在
-            if (!File.Exists(FileToUpZip1)) return;
+            if (!File.Exists(zipFilePath)) return;
             //解压缩目录不存在就创建
-            if (!Directory.Exists(ZipedFolder))
+            if (!Directory.Exists(unZipFolder))
             {
-                Directory.CreateDirectory(ZipedFolder);
+                Directory.CreateDirectory(unZipFolder);
             }
 
 
@@ -38,8 +38,8 @@ namespace MelmeTia.Update.Container
             FileStream streamWriter = null;
             try
             {
-                s = new ZipInputStream(File.OpenRead(FileToUpZip1));
-                s.Password = Password;
+                s = new ZipInputStream(File.OpenRead(zipFilePath));
+                s.Password = password;
                 while ((theEntry = s.GetNextEntry()) != null)
                 {
                     if (theEntry.Name != string.Empty)
@@ -65,9 +65,9 @@ namespace MelmeTia.Update.Container
                             {
                                 continue;
                             }
-                            fileName = Path.Combine(ZipedFolder, zipname);
+                            fileName = Path.Combine(unZipFolder, zipname);
                             //文件必须位于解压缩目录内
-                            if (!IsInsideFolder(fileName, ZipedFolder))
+                            if (!IsInsideFolder(fileName, unZipFolder))
                             {
                                 Log.WriteLog(string.Format("{0}=>skipped", theEntry.Name));
                                 continue;
