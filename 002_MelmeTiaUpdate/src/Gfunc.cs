@@ -34,7 +34,7 @@ namespace MelmeTia.Update
                 return Convert.ToBase64String(_stream.ToArray());
 
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
 
 
@@ -68,7 +68,7 @@ namespace MelmeTia.Update
                 return Encoding.UTF8.GetString(_stream.ToArray());
 
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
 
             }
