@@ -23,22 +23,19 @@ namespace MelmeTia.ApplicationService
             }
         }
 
-        public static void Init(string _ServerUrl)
+        public static void Init(string serverUrl)
         {
             // Only stores the address; the client is created on the first ApiService access.
-            ServerUrl = _ServerUrl;
+            ServerUrl = serverUrl;
         }
         private static ApiService _ApiService;
         public static ApiService ApiService
         {
             get
             {
-                string conn = string.Empty;
-                conn = ServerUrl;
-
                 // Built lazily on first access and cached, so Init must run first; a later Init
                 // does not change the URL of an already built client.
-                _ApiService = _ApiService == null ? new ApiService(conn,"", x => WriteLog(x)) : _ApiService;
+                _ApiService = _ApiService == null ? new ApiService(ServerUrl,"", x => WriteLog(x)) : _ApiService;
                 return _ApiService;
             }
         }
